@@ -1,0 +1,7 @@
+/// <summary>
+/// Adds nothing to IChannel, so ShowList calls only the empty base ShowElement.
+/// </summary>
+public class AppChannel : IChannel
+{
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class RotateSample : MonoBehaviour {
+	void Start(){
+		//The easiest way to play an animation 
+		iTween.RotateBy(gameObject, iTween.Hash("x",.25, "easeType", "easeInOutBack", "loopType", "pingPong", "delay", .4));		
+	}	
+}

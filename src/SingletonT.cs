@@ -1,0 +1,30 @@
+using System;
+/// <summary>
+/// Lazy shared instance made on first read; T needs a parameterless constructor.
+/// </summary>
+public class SingletonT<T> where T : new()
+{
+    private static T m_singleton;
+    public static T Singleton
+    {
+        get
+        {
+            if (SingletonT<T>.m_singleton == null)
+            {
+                T t;
+                // For value types default(T) is not null, so the default value is stored and
+                // Activator is never used.
+                if (default(T) != null)
+                {
+                    t = default(T);
+                    SingletonT<T>.m_singleton = t;
+                }
+                else
+                {
+                    SingletonT<T>.m_singleton = Activator.CreateInstance<T>();
+                }
+            }
+            return SingletonT<T>.m_singleton;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class VideoChannelTrigger : MonoBehaviour {
+	/// <summary>
+	/// The body is empty, so calling it has no effect.
+	/// </summary>
+	public void Invoke() {
+	
+	}
+}
