@@ -1,0 +1,4 @@
+// PathologicalGames stand-in: the empty namespace that UILocal imports.
+namespace PathologicalGames
+{
+}
