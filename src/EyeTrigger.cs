@@ -29,7 +29,7 @@ public class EyeTrigger : MonoBehaviour
 
     public void OnExitTwo()
     {
-        onConfirm.Invoke();
+        onExitTwo.Invoke();
     }
 
 }

@@ -190,8 +190,8 @@ public class TCPConnect
         int copyLength = 0;
         byte[] packBytes = new byte[Packet.HeaderSize];
 
-        // A packet exactly one header long at the end of the data waits until more bytes arrive.
-        while (length - copyLength > Packet.HeaderSize)
+        // Loops while a whole header is there, so a packet with an empty body is handed on at once.
+        while (length - copyLength >= Packet.HeaderSize)
         {
             Array.Copy(buffer, copyLength, packBytes, 0, Packet.HeaderSize);
             // The prefix excludes its own 4 bytes; a prefix of 20 means a 24-byte packet.

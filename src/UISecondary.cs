@@ -28,6 +28,7 @@ public class UISecondary : IUIBase
     private void Start()
     {
         Debug.Log("UISecondary Start");
+        Ins = this;
 
         INotifier.NotifyList += OnNotify;
         m_mainType = "dianying";
@@ -66,6 +67,24 @@ public class UISecondary : IUIBase
 
 		Transform t;
 	    UIData uiData;
+		// Fills the slot as UILocal.SetElement does; null data clears it.
+		t = transform.FindChild("Background/Mask/PageMain/Grid1/Button_" + (index + 1));
+		uiData = t.GetComponent<UIData>();
+		if (null == uiData)
+		{
+			uiData = t.gameObject.AddComponent<UIData>();
+		}
+		uiData.data = data;
+		t.GetComponent<RawImage>().texture = null;
+		t.FindChild("Text").GetComponent<Text>().text = null == data ? string.Empty : data.Name;
+		if (null != data)
+		{
+			ImageManager.Request(WebTools.GetURL(data.ImagePath), (Texture2D tex) => {
+				if (uiData.data == data) {
+					t.GetComponent<RawImage>().texture = tex;
+				}
+			});
+		}
 	}
 
 	/// <summary>
@@ -331,9 +350,8 @@ public class UISecondary : IUIBase
         GetVideos msg = new GetVideos();
 
         msg.category = new string[] { m_mainType, m_subType };
-        // The first load uses offset 1, while paging computes offset as page times 12, so page 0
-        // from NextPage/PrePage starts at 0.
-        msg.offset = 1;
+        // Offset counts items as paging does, so page 0 starts at the first video.
+        msg.offset = m_pageNum * m_perCount;
         msg.limit = m_perCount;
         msg.order = string.Empty;
         msg.desc = false;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class WebTools {
-    private static readonly string MainURL = string.Empty;
+    private static readonly string MainURL = "http://api.videoservice.example/";
 
     public static readonly int CountPerPage = 8;
 
