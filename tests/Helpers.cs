@@ -87,6 +87,18 @@ public abstract class EngineTest
         return slot;
     }
 
+    /// <summary>A description panel: DescObj with Name, Desc and Icon.</summary>
+    protected static GameObject Description(GameObject parent)
+    {
+        var panel = Make(parent, "UIDescription");
+        Make<Text>(panel, "DescObj/Name");
+        Make<Text>(panel, "DescObj/Desc");
+        Make<RawImage>(panel, "DescObj/Icon");
+        return panel;
+    }
+
+    protected static string Poster(int id) { return "http://api.videoservice.example/posters/" + id + ".png"; }
+
     protected static string TextOf(GameObject o, string path) { return o.transform.Find(path).GetComponent<Text>().text; }
     protected static Texture TextureOf(GameObject o, string path) { return o.transform.Find(path).GetComponent<RawImage>().texture; }
 
