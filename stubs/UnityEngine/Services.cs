@@ -36,7 +36,7 @@ namespace UnityEngine
         public static ScreenOrientation orientation { get; set; }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape, Space }
 
     public static class Input
     {

@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
@@ -91,7 +90,6 @@ namespace UnityEngine
         public const float Deg2Rad = MathF.PI / 180f;
         public static float Min(float a, float b) { return Math.Min(a, b); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
-        public static float Clamp(float v, float min, float max) { return Math.Clamp(v, min, max); }
         public static int Clamp(int v, int min, int max) { return Math.Clamp(v, min, max); }
         public static float Clamp01(float v) { return Math.Clamp(v, 0f, 1f); }
         public static float Tan(float f) { return MathF.Tan(f); }
