@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using ALNERO.Util;
 using Xunit;
@@ -91,8 +92,11 @@ public class TcpTests : IDisposable
     [Fact]
     public void CloseIsReportedAndAnOversizedPacketDisconnects()
     {
+        // Closed before the first tick, while no receive is pending: a receive that the close ends
+        // records a disconnect, and the last state recorded before a tick is the one it sees.
+        var recorded = typeof(TCPConnect).GetProperty("m_newState", BindingFlags.NonPublic | BindingFlags.Instance);
         Connect();
-        Assert.True(Tick("connected"));
+        Assert.True(SpinWait.SpinUntil(() => (ENNetState)recorded.GetValue(client) == ENNetState.enConnected, 5000));
         client.Close();
         Assert.True(Tick("closed"));
         Assert.Equal(ENNetState.enClosed, client.Send(new byte[] { 1 }, 1));
