@@ -106,6 +106,7 @@ public class UIFYT : MonoBehaviour
     {
         if (m_data == null) {
             Debug.Log("m_data is null!  return!!");
+            return;
         }
         // A paused player resumes; otherwise the item is loaded again from DataPath.
         if (GetComponent<MPMP>().IsPaused())

@@ -175,7 +175,7 @@ public class UIMain : IUIBase {
     {
         Debug.Log("hahahaha  VRCinemaBtnClicked Enter" + transform.name);
 
-        GameObject rbt = GameObject.Find("Scene_Main/Jiqiren/yuanpanjiqiren_an").gameObject;
+        GameObject rbt = GameObject.Find("Scene_Main/Jiqiren/yuanpanjiqiren_an");
         if (null == rbt)
         {
             Debug.Log("rbt is null!!!!");
@@ -239,7 +239,7 @@ public class UIMain : IUIBase {
     {
         Debug.Log("hahahaha  OnGameButtonClicked Enter" + transform.name);
 
-        GameObject rbt = GameObject.Find("Scene_Main/Jijia/JIJIA_an").gameObject;
+        GameObject rbt = GameObject.Find("Scene_Main/Jijia/JIJIA_an");
         if (null == rbt)
         {
             Debug.Log("rbt is null!!!!");
@@ -273,7 +273,7 @@ public class UIMain : IUIBase {
     {
         Debug.Log("hahahaha  On360ButtonClicked Enter" + transform.name);
 
-        GameObject rbt = GameObject.Find("Scene_Main/Feixingqi/weilaifeixingqi_an").gameObject;
+        GameObject rbt = GameObject.Find("Scene_Main/Feixingqi/weilaifeixingqi_an");
         if (null == rbt)
         {
             Debug.Log("rbt is null!!!!");

@@ -60,6 +60,7 @@ public class UIManager : MonoBehaviour {
 
 	/// <summary>
 	/// Returns null on an empty stack; otherwise re-shows the new top after removing the old one.
+	/// The new top is taken off before it is shown, since IUIBase.OnEnable pushes it back on.
 	/// </summary>
 	public IUIBase Pop() {
         Debug.Log("Count:" + m_stack.Count);
@@ -70,6 +71,7 @@ public class UIManager : MonoBehaviour {
 
 			if(m_stack.Count > 0) {
 				IUIBase topUi = m_stack[m_stack.Count - 1];
+				m_stack.RemoveAt(m_stack.Count - 1);
 				topUi.Show();
 			}
 

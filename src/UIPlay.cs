@@ -127,7 +127,7 @@ public class UIPlay : MonoBehaviour
 
     public void OnValueChanged()
     {
-        GameObject sb = GameObject.Find("Scrollbar").gameObject;
+        GameObject sb = GameObject.Find("Scrollbar");
         float value = 0;
         if (null != sb)
         {

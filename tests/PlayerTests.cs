@@ -142,6 +142,9 @@ public class PlayerTests : EngineTest
         Assert.InRange(ui.transform.Find("ScrollBar/Top").GetComponent<Image>().fillAmount, 0.89f, 0.91f);
         fyt.OnValueChanged();
         Assert.Equal(60000, mp.position);
+        fyt.m_data = null;
+        fyt.OnPlayButtonClicked();
+        Assert.Equal(60000, mp.position);
 
         INotifier.preSceneName = "Scene_Last";
         fyt.OnEnd();

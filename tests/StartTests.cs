@@ -71,6 +71,16 @@ public class StartTests : EngineTest
         Assert.True(a.activeSelf);
         Assert.False(b.activeSelf);
         Assert.False(c.activeSelf);
+
+        ui.Show("B");
+        ui.Show("C");
+        UIManager.Ins.Pop();
+        UIManager.Ins.Pop();
+        Assert.True(a.activeSelf);
+        Assert.False(b.activeSelf);
+        Assert.False(c.activeSelf);
+        Assert.Same(a.GetComponent<IUIBase>(), UIManager.Ins.Pop());
+        Assert.Null(UIManager.Ins.Pop());
     }
 
     [Fact]
