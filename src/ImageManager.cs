@@ -98,8 +98,12 @@ public class ImageManager : MonoBehaviour
             {
                 WWW request = new WWW("file:///" + path);
                 yield return request;
-                texInfo = new _TexInfo(request.texture, url);
-                m_dict.Add(url, texInfo);
+                // A request for the same URL that finished first has already cached it.
+                if (!m_dict.TryGetValue(url, out texInfo))
+                {
+                    texInfo = new _TexInfo(request.texture, url);
+                    m_dict.Add(url, texInfo);
+                }
                 action(texInfo.Get());
             }
             else
@@ -120,8 +124,11 @@ public class ImageManager : MonoBehaviour
                 // exists.
                 Directory.CreateDirectory(Application.persistentDataPath + "/Image");
                 File.WriteAllBytes(path, request.bytes);
-                texInfo = new _TexInfo(request.texture, url);
-                m_dict.Add(url, texInfo);
+                if (!m_dict.TryGetValue(url, out texInfo))
+                {
+                    texInfo = new _TexInfo(request.texture, url);
+                    m_dict.Add(url, texInfo);
+                }
                 action(texInfo.Get());
             }
         }

@@ -110,46 +110,45 @@ public class UISecondary : IUIBase
         }
 
 
-        // Fills at most m_perCount slots; slots past the end of a short page keep their previous
-        // texture, title and data.
-        for (int index = 0; index < m_perCount && index < INotifier.resourceList.Count; ++index)
+        // Fills m_perCount slots; slots past the end of a short page are cleared.
+        for (int index = 0; index < m_perCount; ++index)
         {
+            if (index >= INotifier.resourceList.Count)
+            {
+                SetElement(null, index);
+                continue;
+            }
             var item = INotifier.resourceList[index];
 
             if (item != null)
             {
 				var t = transform.FindChild("Background/Mask/PageMain/Grid1/Button_" + (index + 1 )) ;
 
-                // The closure captures this iteration's item and t; the callback may run after a
-                // newer refresh, and the last callback to finish wins the slot.
-                ImageManager.Request(WebTools.GetURL(item.poster_url), (Texture2D tex) => {
+				IData data = new IData();
+				data.Id = item.id;
+				data.Name = item.filename;
+				data.ImagePath = item.poster_url;
+				data.Description = item.description;
+				if (m_mainType == "dianying") {
+					data.DataPath = item.url;
+				} else {
+					data.DataPath = item.url;
+				}
 
-						IData data = new IData();
-						data.Id = item.id;
-						data.Name = item.filename;
-						data.ImagePath = item.poster_url;
-						data.Description = item.description;
-						if (m_mainType == "dianying") {
-							data.DataPath = item.url;
-						} else {
-							data.DataPath = item.url;
-						}
+				// Adds UIData once per slot on first use; later refreshes reuse it.
+				if (null == t.GetComponent<UIData>())
+				{
+				   t.gameObject.AddComponent<UIData>();
+				}
 
-						if (data !=null) 
-						{
-							// Adds UIData once per slot on first use; later refreshes reuse it.
-							if (null == t.GetComponent<UIData>())
-							{
-							   t.gameObject.AddComponent<UIData>();
-							}
+				// The slot is claimed before the download, so a callback from an older refresh that
+				// finishes later finds it taken and leaves it.
+				var uiData = (t.GetComponent<UIData>());
+				uiData.data = data;
 
-							var uiData = (t.GetComponent<UIData>());
-							uiData.data = data;
-
-							if (t.GetComponent<UIData>().data == data) {
-								t.GetComponent<RawImage>().texture = tex;
-							}
-
+				ImageManager.Request(WebTools.GetURL(item.poster_url), (Texture2D tex) => {
+						if (t.GetComponent<UIData>().data == data) {
+							t.GetComponent<RawImage>().texture = tex;
 							t.FindChild("Text").GetComponent<Text>().text = data.Name;
 						}
 				});
@@ -208,8 +207,7 @@ public class UISecondary : IUIBase
 	{
         Debug.Log(" NextPage Enter ");
 
-		// The page number rises before the request, so a failed request still leaves the higher
-		// page.
+		// The page number rises before the request; a failed or empty answer steps it back.
 		m_pageNum++;
         Debug.Log("pageNum: " + m_pageNum);
 
@@ -257,21 +255,23 @@ public class UISecondary : IUIBase
             www.downloadHandler = new DownloadHandlerBuffer();
             www.uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(JsonUtility.ToJson(msg)));
 
-            // On a network error the old list and page number stay as they are and nothing is
-            // redrawn.
+            // On a network error, an empty or unparsable answer, or a page past the last, the old
+            // list and page number stay as they are and nothing is redrawn.
             yield return www.Send();
 
             if (!String.IsNullOrEmpty(www.error))
             {
                 Debug.LogWarning(www.error);
+                m_pageNum--;
                 yield break;
             }
 
             var videos = JsonUtility.FromJson<VideoClass>(www.downloadHandler.text);
-            // A null result is only logged; the loop below then reads videos.resources on it.
-            if (videos == null)
+            if (videos == null || videos.resources.Length == 0)
             {
                 Debug.Log(" videos is null ");
+                m_pageNum--;
+                yield break;
             }
             // The shared list is replaced, not appended, so it holds only the latest page.
             INotifier.resourceList.Clear();
@@ -310,6 +310,7 @@ public class UISecondary : IUIBase
             if (!String.IsNullOrEmpty(www.error))
             {
                 Debug.LogWarning(www.error);
+                m_pageNum++;
                 yield break;
             }
 
@@ -317,6 +318,8 @@ public class UISecondary : IUIBase
             if (videos == null)
             {
                 Debug.Log(" videos is null ");
+                m_pageNum++;
+                yield break;
             }
 
             INotifier.resourceList.Clear();
@@ -377,10 +380,10 @@ public class UISecondary : IUIBase
             if (videos == null)
             {
                 Debug.Log(" videos is null ");
+                yield break;
             }
             INotifier.resourceList.Clear();
 
-            // Reads videos before the resource loop; a null result fails here first.
             Debug.Log("   code: " + videos.code + " msg:" + videos.msg);
             for (int i = 0; i < videos.resources.Length; ++i)
             {

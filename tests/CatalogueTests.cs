@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -43,10 +44,35 @@ public class CatalogueTests : EngineTest
         Assert.Equal(1, data.Id);
         Assert.Equal("videos/1.mp4", data.DataPath);
 
-        panel.GetComponent<UISecondary>().NextPage();
+        var cinema = panel.GetComponent<UISecondary>();
+        cinema.NextPage();
         Assert.True(Shows(panel, Grid + "4", "Video 16") && Shows(panel, Grid + "1", "Video 13"));
-        panel.GetComponent<UISecondary>().PrePage();
-        Assert.True(Shows(panel, Grid + "1", "Video 01"));
+        Assert.Equal("", TextOf(panel, Grid + "5/Text"));
+        Assert.Null(panel.transform.Find(Grid + "12").GetComponent<UIData>().data);
+
+        // The service answers with an empty body while its catalogue is away.
+        var catalogue = Path.Combine(System.AppContext.BaseDirectory, "data", "catalogue.json");
+        File.Move(catalogue, catalogue + ".away");
+        try
+        {
+            cinema.PrePage();
+            cinema.NextPage();
+            Assert.True(Engine.RunUntil(() => Engine.Log.Count(l => l == " videos is null ") == 2));
+            cinema.OnTypeButtonClicked(string.Empty);
+            Assert.True(Engine.RunUntil(() => Engine.Log.Count(l => l == " videos is null ") == 3));
+            Assert.Equal(4, INotifier.resourceList.Count);
+            Assert.Equal("Video 13", TextOf(panel, Grid + "1/Text"));
+        }
+        finally { File.Move(catalogue + ".away", catalogue); }
+
+        // A slower poster of an earlier refresh leaves the slot to the later one.
+        INotifier.resourceList[0] = new Resource { id = 99, filename = "Old", poster_url = "posters/missing.png" };
+        cinema.RefreshUI();
+        INotifier.resourceList[0] = Item(1);
+        cinema.RefreshUI();
+        Assert.True(Engine.RunUntil(() => Engine.Logged("posters/missing.png")));
+        Assert.Equal("Item 1", TextOf(panel, Grid + "1/Text"));
+        Assert.Equal(1, panel.transform.Find(Grid + "1").GetComponent<UIData>().data.Id);
     }
 
     [Fact]

@@ -37,6 +37,13 @@ public class NetworkTests : EngineTest
         ImageManager.Request("http://127.0.0.1:8123/posters/none.png", t => { answered = true; third = t; });
         Assert.True(Engine.RunUntil(() => answered));
         Assert.Null(third);
+
+        const string twice = "http://127.0.0.1:8123/posters/20.png";
+        Texture2D once = null, again = null;
+        ImageManager.Request(twice, t => once = t);
+        ImageManager.Request(twice, t => again = t);
+        Assert.True(Engine.RunUntil(() => once != null && again != null));
+        Assert.Same(once, again);
     }
 
     [Fact]

@@ -95,6 +95,7 @@ namespace UnityEngine
     {
         public static T FromJson<T>(string json)
         {
+            if (string.IsNullOrEmpty(json)) return default(T);
             using (var doc = JsonDocument.Parse(json)) return (T)Read(doc.RootElement, typeof(T));
         }
 
