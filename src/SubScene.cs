@@ -36,9 +36,8 @@ public class SubScene : MonoBehaviour
             Debug.LogError("Can not find scene Cardboard!!!!!!!!!!!!");
             yield break;
         }
-        // The Cardboard rig takes the saved head rotation as its local rotation, on top of the
-        // head's world rotation.
-        Cardboard.transform.localRotation = sceneData.head.rotation;
+        // The Cardboard rig takes its own saved rotation as its local rotation under the head.
+        Cardboard.transform.localRotation = sceneData.cardboard.rotation;
 
         // load objects.
         for (int i = 0; i < sceneData.prefabs.Length; ++i)

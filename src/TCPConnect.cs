@@ -286,8 +286,10 @@ public class TCPConnect
     #region control
     void CreateConnect()
     {
-        // Closing first means only one socket is held at a time.
+        // Closing first means only one socket is held at a time; a new connection reads from
+        // the start of the buffer.
         CloseConnect();
+        m_bufferOffset = 0;
         m_connect = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         m_connect.Blocking = false;
     }

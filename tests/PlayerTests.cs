@@ -177,6 +177,9 @@ public class PlayerTests : EngineTest
         flip.DoFlip();
         flip.DoFlip();
         Near(new Vector3(1, 2, -3), flip.transform.localScale);
+        flip.axisMode = MPMPScaleFlip.Axis.Y;
+        flip.DoFlip();
+        Near(new Vector3(1, -2, -3), flip.transform.localScale);
     }
 
     [Fact]

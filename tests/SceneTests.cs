@@ -41,6 +41,7 @@ public class SceneTests : EngineTest
         Engine.AddAsset("Temp/Scene_A", new SceneData
         {
             head = new HeadTransform(new Vector3(1, 2, 3), turn),
+            cardboard = new CardboardTransform(Vector3.zero, Quaternion.Euler(10, 0, 0)),
             prefabs = new[]
             {
                 new ScenePrefabInfo
@@ -52,14 +53,14 @@ public class SceneTests : EngineTest
             },
             box = "day"
         });
-        Engine.AddAsset("Temp/Scene_B", new SceneData { head = new HeadTransform(Vector3.zero, Quaternion.identity), prefabs = new ScenePrefabInfo[0] });
+        Engine.AddAsset("Temp/Scene_B", new SceneData { head = new HeadTransform(Vector3.zero, Quaternion.identity), cardboard = new CardboardTransform(Vector3.zero, Quaternion.identity), prefabs = new ScenePrefabInfo[0] });
 
         SceneManager.Load("Scene_A");
         Engine.Run(3);
         var head = main.transform.Find("Head");
         Near(new Vector3(1, 2, 3), head.position);
         Near(turn, head.rotation);
-        Near(turn, head.Find("Cardboard").localRotation);
+        Near(Quaternion.Euler(10, 0, 0), head.Find("Cardboard").localRotation);
         var hall = GameObject.Find("Scene_A/Hall").transform;
         Near(new Vector3(5, 0, 0), hall.position);
         Near(new Vector3(2, 2, 2), hall.localScale);

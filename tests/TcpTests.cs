@@ -85,8 +85,20 @@ public class TcpTests : IDisposable
         for (int read = 0; read < sent.Length;) read += peer.Read(sent, read, sent.Length - read);
         Assert.Equal(new byte[] { 0, 0, 0, 7, 0, 0, 0, 5, 1, 2, 3 }, sent);
 
+        peer.Write(Frame(5, 50), 0, 5);
         peer.Close();
         Assert.True(Tick("disconnected"));
+
+        events.Clear();
+        peer = Connect();
+        Assert.True(Tick("connected"));
+        foreach (var type in new[] { 6, 7 })
+        {
+            peer.Write(Frame(type, (byte)type));
+            var message = Next();
+            Assert.Equal(type, message.MsgType);
+            Assert.Equal(new[] { (byte)type }, message.MsgBytes);
+        }
     }
 
     [Fact]

@@ -28,6 +28,10 @@ namespace talvirel {
                     _t.localScale = new Vector3 (_t.localScale.x * -1, _t.localScale.y, _t.localScale.z);
                     break;
 
+            case Axis.Y :
+                _t.localScale = new Vector3 (_t.localScale.x, _t.localScale.y * -1, _t.localScale.z);
+                break;
+
             case Axis.Z :
                 _t.localScale = new Vector3 (_t.localScale.x, _t.localScale.y, _t.localScale.z * -1);
                 break;
