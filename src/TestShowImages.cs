@@ -48,9 +48,11 @@ public class TestShowImages : MonoBehaviour {
 		var imageList = JsonUtility.FromJson<ImageJson> (www.text);
 
 		int index = 0;
-		// Child i takes image entry i; more children than entries throws an index error.
+		// Child i takes image entry i; children past the last entry get none.
 		foreach(Transform child in parent.transform)
 		{
+			if (index >= imageList.Image.Length)
+				break;
 			ShowImage(child,imageList.Image[index].Path,imageList.Image[index].Name);
 			index++;
 		}

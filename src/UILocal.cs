@@ -76,28 +76,26 @@ public class UILocal : IUIBase
             {
                 Transform obj = transform.FindChild(string.Format("Background/Grid/Button_{0}", i + 1));
 
-                // Each item is built inside the image callback, so its name and data only appear
-                // once the poster arrives. posters must have at least one entry.
+                // The slot takes the item at once; its name and poster appear once the poster
+                // arrives, unless a later refresh has taken the slot. posters must have at least
+                // one entry.
+                IData data = new IData();
+                data.Id = res.id;
+                data.Name = res.filename;
+                data.ImagePath = res.posters[0].url;
+                data.Description = res.description;
+                data.DataPath = res.hls_url;
+                UIData comp = obj.GetComponent<UIData>();
+                if (null == comp)
+                {
+                    comp = obj.gameObject.AddComponent<UIData>();
+                }
+                comp.data = data;
+
                 ImageManager.Request(WebTools.GetURL(res.poster_url), (tex) =>
                 {
-                    IData data = new IData();
-                    data.Id = res.id;
-                    data.Name = res.filename;
-                    data.ImagePath = res.posters[0].url;
-                    data.Description = res.description;
-                    data.DataPath = res.hls_url;
-                    
-                    if (null != data)
-                    {
-                        UIData comp = obj.GetComponent<UIData>();
-                        if (null == comp)
-                        {
-                            comp = obj.gameObject.AddComponent<UIData>();
-                        }
-                        comp.data = data;
-                        if (obj.GetComponent<UIData>().data == data) {
-                            obj.GetComponent<RawImage>().texture = tex;
-                        }
+                    if (obj.GetComponent<UIData>().data == data) {
+                        obj.GetComponent<RawImage>().texture = tex;
                         obj.FindChild("Text").GetComponent<Text>().text = data.Name;
                     }
                 });

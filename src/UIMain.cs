@@ -93,33 +93,31 @@ public class UIMain : IUIBase {
                 return;
             }
             Resource resource = INotifier.resourceList[index];
+            IData obj = new IData();
+            obj.Id = resource.id;
+            obj.Name = resource.filename;
+            obj.ImagePath = resource.poster_url;
+            obj.Description = resource.description;
+            obj.DataPath = resource.hls_url;
+            UIData uiData = element.GetComponent<UIData>();
+            if (null == uiData)
+            {
+                uiData = element.gameObject.AddComponent<UIData>();
+            }
+            uiData.data = obj;
+
             // The poster arrives asynchronously, so the callback captures this iteration's element
-            // and resource.
+            // and data.
             ImageManager.Request(WebTools.GetURL(resource.poster_url), (tex) => {
-                IData obj = new IData();
-                obj.Name = resource.filename;
-                obj.ImagePath = resource.poster_url;
-                obj.Description = resource.description;
-                obj.DataPath = resource.hls_url;
-                if (null != obj)
+                // A later refresh may have replaced the slot's data before this download
+                // finished; the texture is applied only if this request's data is still
+                // current.
+                if (element.GetComponent<UIData>().data != obj)
                 {
-                    UIData uiData = element.GetComponent<UIData>();
-                    if (null == uiData)
-                    {
-                        uiData = element.gameObject.AddComponent<UIData>();
-                    }
-                    uiData.data = obj;
-
-                    // A later refresh may have replaced the slot's data before this download
-                    // finished; the texture is applied only if this request's data is still
-                    // current.
-                    if (element.GetComponent<UIData>().data != obj)
-                    {
-                        return;
-                    }
-
-                    element.GetComponent<UnityEngine.UI.RawImage>().texture = tex;
+                    return;
                 }
+
+                element.GetComponent<UnityEngine.UI.RawImage>().texture = tex;
             });
         }
     }

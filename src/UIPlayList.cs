@@ -60,29 +60,25 @@ public class UIPlayList : IUIBase {
                 {
                 Debug.Log("ID:" + resource.id);
                 Transform element = transform.FindChild(string.Format("Background/Grid/Button_{0}", i + 1));
+                IData data = new IData();
+                data.Id = resource.id;
+                data.Name = resource.filename;
+                data.ImagePath = resource.poster_url;
+                data.Description = resource.description;
+                data.DataPath = resource.hls_url;
+                UIData obj = element.GetComponent<UIData>();
+                if (null == obj)
+                {
+                    obj = element.gameObject.AddComponent<UIData>();
+                }
+                obj.data = data;
+
                 ImageManager.Request(WebTools.GetURL(resource.poster_url), (tex) => {
-
-                    IData data = new IData();
-                    data.Name = resource.filename;
-                    data.ImagePath = resource.poster_url;
-                    data.Description = resource.description;
-                    data.DataPath = resource.hls_url;
-                    if (null != data)
+                    // Skips the texture and name when a newer refresh has already claimed this
+                    // button, so a slow download from an earlier page does not overwrite it.
+                    if (element.GetComponent<UIData>().data == data)
                     {
-                        UIData obj = element.GetComponent<UIData>();
-                        if (null == obj)
-                        {
-                            obj = element.gameObject.AddComponent<UIData>();
-                        }
-                        obj.data = data;
-
-                        // Skips the texture when a newer refresh has already claimed this button,
-                        // so a slow download from an earlier page does not overwrite it.
-                        if (element.GetComponent<UIData>().data == data)
-                        {
-                            element.GetComponent<UnityEngine.UI.RawImage>().texture = tex;
-                        }
-
+                        element.GetComponent<UnityEngine.UI.RawImage>().texture = tex;
                         element.FindChild("Text").GetComponent<UnityEngine.UI.Text>().text = data.Name;
                     }
                 });

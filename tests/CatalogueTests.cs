@@ -64,15 +64,19 @@ public class CatalogueTests : EngineTest
             Assert.Equal("Video 13", TextOf(panel, Grid + "1/Text"));
         }
         finally { File.Move(catalogue + ".away", catalogue); }
+        SlowPosterThenItem1(INotifier.resourceList, cinema.RefreshUI, panel.transform.Find(Grid + "1"));
+    }
 
-        // A slower poster of an earlier refresh leaves the slot to the later one.
-        INotifier.resourceList[0] = new Resource { id = 99, filename = "Old", poster_url = "posters/missing.png" };
-        cinema.RefreshUI();
-        INotifier.resourceList[0] = Item(1);
-        cinema.RefreshUI();
+    /// <summary>Refreshes with a slow poster in the first slot, then at once with item 1's cached one: the later refresh keeps the slot.</summary>
+    static void SlowPosterThenItem1(System.Collections.Generic.List<Resource> list, System.Action refresh, Transform slot)
+    {
+        list[0] = new Resource { id = 99, filename = "Old", poster_url = "posters/missing.png" };
+        refresh();
+        list[0] = Item(1);
+        refresh();
         Assert.True(Engine.RunUntil(() => Engine.Logged("posters/missing.png")));
-        Assert.Equal("Item 1", TextOf(panel, Grid + "1/Text"));
-        Assert.Equal(1, panel.transform.Find(Grid + "1").GetComponent<UIData>().data.Id);
+        Assert.Equal("Item 1", slot.Find("Text").GetComponent<Text>().text);
+        Assert.Equal(1, slot.GetComponent<UIData>().data.Id);
     }
 
     [Fact]
@@ -147,6 +151,7 @@ public class CatalogueTests : EngineTest
         Assert.True(Engine.RunUntil(() => TextureOf(home, "Recommend/Bkg1/Grid/movie2") != null));
         Assert.Equal(Poster(5), TextureOf(home, "Recommend/Bkg1/Grid/movie1").name);
         Assert.Equal("Item 6", home.transform.Find("Recommend/Bkg1/Grid/movie2").GetComponent<UIData>().data.Name);
+        Assert.Equal(6, home.transform.Find("Recommend/Bkg1/Grid/movie2").GetComponent<UIData>().data.Id);
 
         INotifier.resourceList[0] = Item(8);
         INotifier.Notify(null);
@@ -164,10 +169,11 @@ public class CatalogueTests : EngineTest
         }
         Pages<UILocal>(list => list.NextPage(), list => list.PrePage());
         Engine.Reset();
-        Pages<UIPlayList>(list => list.NextPage(), list => list.PrePage());
+        var playList = Pages<UIPlayList>(list => list.NextPage(), list => list.PrePage());
+        SlowPosterThenItem1(INotifier.playList, playList.RefreshUI, playList.transform.Find("Background/Grid/Button_1"));
     }
 
-    static void Pages<T>(System.Action<T> next, System.Action<T> previous) where T : IUIBase
+    static T Pages<T>(System.Action<T> next, System.Action<T> previous) where T : IUIBase
     {
         var panel = Make(Make<UIManager>(null, "UI").gameObject, "List");
         for (int i = 1; i <= 9; i++) Slot(panel, "Background/Grid/Button_" + i);
@@ -184,6 +190,7 @@ public class CatalogueTests : EngineTest
         previous(list);
         previous(list);
         Assert.True(Shows(panel, "Background/Grid/Button_1", "Item 1"));
+        return list;
     }
 
     [Fact]
