@@ -29,10 +29,12 @@ public class IChannel : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.LogWarning(www.error);
+            www.Dispose();
             yield break;
         }
 
         action(www.text);
+        www.Dispose();
     }
     protected virtual void ShowElement(int index) { }
     public void ShowList()

@@ -36,7 +36,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly Task<(byte[] bytes, string error)> task;
 
@@ -55,6 +55,7 @@ namespace UnityEngine
         public byte[] bytes { get { return isDone ? task.Result.bytes : null; } }
         public string text { get { return isDone ? Encoding.UTF8.GetString(bytes) : null; } }
         public Texture2D texture { get { return new Texture2D { bytes = bytes }; } }
+        public void Dispose() { }
     }
 }
 
