@@ -9,22 +9,20 @@ public class SingletonT<T> where T : new()
     {
         get
         {
-            if (SingletonT<T>.m_singleton == null)
+            if (m_singleton == null)
             {
-                T t;
                 // For value types default(T) is not null, so the default value is stored and
                 // Activator is never used.
                 if (default(T) != null)
                 {
-                    t = default(T);
-                    SingletonT<T>.m_singleton = t;
+                    m_singleton = default(T);
                 }
                 else
                 {
-                    SingletonT<T>.m_singleton = Activator.CreateInstance<T>();
+                    m_singleton = Activator.CreateInstance<T>();
                 }
             }
-            return SingletonT<T>.m_singleton;
+            return m_singleton;
         }
     }
 }

@@ -246,8 +246,7 @@ public class TCPConnect
             byte[] data = packet.ToArray();
             if (0 < msgType)
             {
-                byte[] bytes = data;
-                m_connect.BeginSend(bytes, 0, bytes.Length, SocketFlags.None, OnSended, m_connect);
+                m_connect.BeginSend(data, 0, data.Length, SocketFlags.None, OnSended, m_connect);
             }
             else
                 m_connect.BeginSend(data, 0, data.Length, SocketFlags.None, OnSended, m_connect);
@@ -272,7 +271,7 @@ public class TCPConnect
                 Debug.Log("TCPConnect OnSended Socket is null");
                 return;
             }
-            int bytesSent = socket.EndSend(rs);
+            socket.EndSend(rs);
         }
         catch (Exception e)
         {
