@@ -143,7 +143,7 @@ public class UISecondary : IUIBase
 
 				// The slot is claimed before the download, so a callback from an older refresh that
 				// finishes later finds it taken and leaves it.
-				var uiData = (t.GetComponent<UIData>());
+				var uiData = t.GetComponent<UIData>();
 				uiData.data = data;
 
 				ImageManager.Request(WebTools.GetURL(item.poster_url), (Texture2D tex) => {
@@ -184,7 +184,7 @@ public class UISecondary : IUIBase
 					data.DataPath = item.hls_url;
 					if (data !=null) 
 					{
-						var uiData = (t.GetComponent<UIData>());
+						var uiData = t.GetComponent<UIData>();
 						if (null == uiData)
 						{
 							uiData = t.gameObject.AddComponent<UIData>();
